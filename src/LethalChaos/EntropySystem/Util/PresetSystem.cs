@@ -1,0 +1,7 @@
+namespace LethalChaos.EntropySystem.Util
+{
+    internal class PresetSystem
+    {
+        public PresetSystem() {}
+    }
+}
