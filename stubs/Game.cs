@@ -203,7 +203,7 @@ public class SoccerBallProp : GrabbableObject { }
 
 public class StunGrenadeItem : GrabbableObject
 {
-    public static void StunExplosion(Vector3 explosionPosition, bool affectAudio, float flashSeverityMultiplier, float enemyStunTime, float flashSeverityDistanceRolloff = 1f, bool isHeldItem = false, PlayerControllerB playerHeldBy = null, PlayerControllerB playerThrownBy = null, float addToFlashSeverity = 0f) =>
+    public static void StunExplosion(Vector3 explosionPosition, bool affectAudio, float flashSeverityMultiplier = 1f, float enemyStunTime = 7.5f, float flashSeverityDistanceRolloff = 1f, bool isHeldItem = false, PlayerControllerB playerHeldBy = null, PlayerControllerB playerThrownBy = null, float addToFlashSeverity = 0f) =>
         Debug.Log($"[Game] stun flash at {explosionPosition}");
 }
 
@@ -282,7 +282,8 @@ public class StartOfRound : NetworkBehaviour
     public PlayerControllerB[] allPlayerScripts = new PlayerControllerB[0];
     public PlayerControllerB localPlayerController;
     public AudioSource shipAmbianceAudio, shipDoorAudioSource;
-    public AudioClip shipCreakSFX, suckedIntoSpaceSFX, airPressureSFX;
+    public AudioClip suckedIntoSpaceSFX, airPressureSFX;
+    public AudioClip[] shipCreakSFX = new AudioClip[0];
 
     void Awake() => Instance = this;
 
@@ -303,7 +304,7 @@ public class RoundManager : NetworkBehaviour
     public StartOfRound playersManager;
     public DunGen.RuntimeDungeon dungeonGenerator;
     public List<EnemyAI> SpawnedEnemies = new List<EnemyAI>();
-    public List<NetworkObject> spawnedSyncedObjects = new List<NetworkObject>();
+    public List<GameObject> spawnedSyncedObjects = new List<GameObject>();
     public GameObject mapPropsContainer;
     public GameObject quicksandPrefab;
 
@@ -329,7 +330,7 @@ public class RoundManager : NetworkBehaviour
     public void DespawnPropsAtEndOfRound(bool despawnAllItems = false) => On.RoundManager.Run_DespawnPropsAtEndOfRound(this, despawnAllItems, (s, all) =>
     {
         foreach (var e in s.SpawnedEnemies) if (e) Destroy(e.gameObject);
-        foreach (var o in s.spawnedSyncedObjects) if (o) Destroy(o.gameObject);
+        foreach (var o in s.spawnedSyncedObjects) if (o) Destroy(o);
         s.SpawnedEnemies.Clear();
         s.spawnedSyncedObjects.Clear();
     });

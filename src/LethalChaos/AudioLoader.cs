@@ -13,6 +13,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Networking;
 using NAudio.Wave;
+using YoutubeExplode.Videos.Streams;
 
 namespace LethalChaos
 {

@@ -941,12 +941,23 @@ namespace LethalChaos
             On.MenuManager.Awake += (orig, self) =>
             {
                 // True when clevelandBrown is on or customMenuMusic holds any text that is not
-                // just spaces. In both cases the same clip, clevelandBrownMusic, is assigned.
+                // just spaces. clevelandBrown assigns clevelandBrownMusic; a custom link is loaded
+                // from YouTube and becomes the menu music once it is ready.
                 if (clevelandBrown.Value || !customMenuMusic.Value.Trim().Equals(""))
                 {
                     // Assigned before orig runs, so the game's own MenuManager.Awake already finds
                     // the replacement clip in menuMusic.
-                    self.menuMusic = clevelandBrownMusic;
+                    if (clevelandBrown.Value)
+                    {
+                        self.menuMusic = clevelandBrownMusic;
+                    }
+                    if (!customMenuMusic.Value.Trim().Equals(""))
+                    {
+                        // On error the menu keeps the music it has.
+                        self.StartCoroutine(AudioLoader.LoadFromYouTube(customMenuMusic.Value.Trim(),
+                            clip => self.menuMusic = clip,
+                            error => Debug.LogWarning("Lethal Chaos: custom menu music not loaded, keeping the current music.")));
+                    }
                     // Stores the menu instance only on this path, which is why mm stays null when
                     // the music is left alone.
                     mm = self;

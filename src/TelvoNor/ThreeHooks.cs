@@ -185,6 +185,8 @@ namespace TelvoNor
         public EventThrottler throttler = new EventThrottler();
         public string planet;
         public WorldModifiers modifiers = new WorldModifiers();
+        /// <summary>Half-width of the square that out-of-bounds objects are scattered over.</summary>
+        public int mapRadius = 300;
 
         /// <summary>
         /// Each Event rolls its hooks in its own constructor, using the engine multipliers current

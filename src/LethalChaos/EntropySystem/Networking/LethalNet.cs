@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using BepInEx;
 using GameNetcodeStuff;
-using LethalChaos.EntropySystem.TelvoNor;
+using TelvoNor;
 using LethalChaos.EntropySystem.PrefabScripts;
 using LethalChaos.EntropySystem.Util;
 using Unity.Netcode;

@@ -9,6 +9,9 @@ namespace LethalChaos.EntropySystem.Util
         public static float summons, objects;
         public static int[] triggerTotals;
 
+        // Event ids whose trigger totals the spawners hand back when they spawn nothing.
+        public enum EventTriggerTypes { EnemyOutside = 1, HostilesInside = 5 }
+
         public EventThrottler() {
             triggerTotals = new int[EntropyHost.eventTotal];
             summons = 0;
