@@ -19,6 +19,9 @@ namespace StandIn
         /// <summary>Receives every log line; the console by default.</summary>
         public static Action<string> Output = Console.WriteLine;
 
+        /// <summary>True while a coroutine is still running.</summary>
+        public static bool Busy => coroutines.Count > 0;
+
         internal static void Write(string source, object message) => Output($"[{source}] {message}");
 
         /// <summary>Makes a prefab asset: it is not in the scene and its components do not wake.</summary>
@@ -67,7 +70,9 @@ namespace StandIn
             public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
             internal void RunPosted()
             {
-                for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--) p.Item1(p.Item2);
+                // As in the engine, an exception thrown by an async continuation is logged, not fatal.
+                for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--)
+                    try { p.Item1(p.Item2); } catch (Exception e) { Debug.LogException(e); }
             }
         }
     }
