@@ -37,6 +37,7 @@ namespace LethalChaos.Tests
 
         protected ChaosTest()
         {
+            TelvoNor.EntropyEngine.rnd = new System.Random(1);
             foreach (var owner in new[] { typeof(Plugin), typeof(MonsterSpawnerConfig) })
                 foreach (var entry in owner.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Select(f => f.GetValue(null)).OfType<ConfigEntryBase>())
                     entry.SetSerializedValue(Convert.ToString(entry.DefaultValue, System.Globalization.CultureInfo.InvariantCulture));
