@@ -87,6 +87,7 @@ namespace LethalChaos.Example
             Manager.dungeonGenerator = round.AddComponent<DunGen.RuntimeDungeon>();
             Manager.quicksandPrefab = Frames.Prefab("Quicksand");
             Manager.mapPropsContainer = new GameObject("MapPropsContainer") { tag = "MapPropsContainer" };
+            new GameObject("OutOfBoundsTrigger");
             Manager.outsideAINodes = new[] { 12, 20, -15, 30 }.Select(x => Node(new Vector3(x, 0, x / 2f))).ToArray();
             Manager.insideAINodes = new[] { 8, -12, 18, -25 }.Select(x => Node(new Vector3(x, -200, 60 + x))).ToArray();
             round.SetActive(true);
