@@ -683,8 +683,8 @@ namespace LethalChaos
             });
             LethalConfigManager.AddConfigItem(cc34);
 
-            //Among Us Jumpscare Chance Multiplier
-            e35 = Config.Bind<float>("Event Frequencies", "Among Us Jumpscare Chance Multiplier", 1, "Multiplier for this specific event to occur (and link to a moon) in game.");
+            //Free Healthcare (meds) Chance Multiplier
+            e35 = Config.Bind<float>("Event Frequencies", "Free Healthcare (meds) Chance Multiplier", 1, "Multiplier for this specific event to occur (and link to a moon) in game.");
             var cc35 = new FloatSliderConfigItem(e35, new FloatSliderOptions
             {
                 RequiresRestart = false,

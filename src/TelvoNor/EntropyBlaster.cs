@@ -945,7 +945,8 @@ namespace TelvoNor
 		}
 		public static void timeJumpBackward()
 		{
-
+			UnityEngine.Debug.Log("Lethal Chaos: Jumping Time Backward");
+			Plugin.rpcCalls.timeJumpBackwardClientRpc();
 		}
 
 
