@@ -26,6 +26,7 @@ namespace LethalChaos.Example
         public static Terminal Terminal;
         public static SelectableLevel[] Moons;
         public static MenuManager Menu;
+        public static ShipTeleporter Teleporter;
 
         public static PlayerControllerB Local => Round.localPlayerController;
 
@@ -61,9 +62,9 @@ namespace LethalChaos.Example
 
             var ship = new GameObject("HangarShip");
             ship.SetActive(false);
-            var teleporter = ship.AddComponent<ShipTeleporter>();
-            teleporter.buttonAudio = ship.AddComponent<AudioSource>();
-            teleporter.buttonAudio.clip = new AudioClip { name = "ShipTeleporterButton" };
+            Teleporter = ship.AddComponent<ShipTeleporter>();
+            Teleporter.buttonAudio = ship.AddComponent<AudioSource>();
+            Teleporter.buttonAudio.clip = new AudioClip { name = "ShipTeleporterButton" };
             Terminal = ship.AddComponent<Terminal>();
             Terminal.groupCredits = 60;
             new GameObject("LightSwitch").AddComponent<InteractTrigger>().transform.SetParent(ship.transform);
@@ -88,6 +89,7 @@ namespace LethalChaos.Example
             Manager.quicksandPrefab = Frames.Prefab("Quicksand");
             Manager.mapPropsContainer = new GameObject("MapPropsContainer") { tag = "MapPropsContainer" };
             new GameObject("OutOfBoundsTrigger");
+            Manager.currentLevel = Moons[0]; // the ship starts orbiting the first moon
             Manager.outsideAINodes = new[] { 12, 20, -15, 30 }.Select(x => Node(new Vector3(x, 0, x / 2f))).ToArray();
             Manager.insideAINodes = new[] { 8, -12, 18, -25 }.Select(x => Node(new Vector3(x, -200, 60 + x))).ToArray();
             round.SetActive(true);
@@ -179,12 +181,13 @@ namespace LethalChaos.Example
             Manager.FinishGeneratingNewLevelClientRpc();
         }
 
-        /// <summary>The ship leaves: the game despawns the round's props and revives the crew.</summary>
+        /// <summary>The ship leaves: the game despawns the round's props, revives the crew and counts the day.</summary>
         public static void EndRound()
         {
             Manager.DespawnPropsAtEndOfRound();
             Round.ReviveDeadPlayers();
             Round.allPlayersDead = false;
+            Round.gameStats.daysSpent++;
         }
 
         /// <summary>The whole crew dies, and the game ends the round.</summary>
@@ -194,6 +197,7 @@ namespace LethalChaos.Example
             Manager.DespawnPropsAtEndOfRound(true);
             Round.ReviveDeadPlayers();
             Round.allPlayersDead = false;
+            Round.gameStats.daysSpent++;
         }
 
         /// <summary>Opens the main menu, whose music the plug-in may swap.</summary>
@@ -250,7 +254,7 @@ namespace LethalChaos.Example
             var enemies = UnityEngine.Object.FindObjectsOfType<EnemyAI>().Count(e => !e.isEnemyDead);
             var objects = UnityEngine.Object.FindObjectsOfType<NetworkObject>().Count(o => !o.GetComponent<PlayerControllerB>() && !o.GetComponent<EnemyAI>());
             var players = string.Join(", ", Round.allPlayerScripts.Select(p => $"{p.playerUsername} {(p.isPlayerDead ? "dead" : p.health.ToString())}"));
-            return $"-- players: {players} | enemies {enemies} | objects {objects} | credits {Terminal.groupCredits} | moon {Manager.currentLevel?.PlanetName ?? "none"} | menu music {(Menu ? Menu.menuMusic?.name : "-")}";
+            return $"-- players: {players} | enemies {enemies} | objects {objects} | credits {Terminal.groupCredits} | moon {Manager.currentLevel?.PlanetName ?? "none"} | menu music {(Menu ? Menu.menuMusic?.name : "-")} | teleporter {Teleporter.buttonAudio.clip?.name}";
         }
     }
 }
