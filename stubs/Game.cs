@@ -185,7 +185,7 @@ public class GrabbableObject : NetworkBehaviour
     public Vector3 targetFloorPosition;
     public float fallTime;
     public int scrapValue;
-    public bool hasBeenHeld, isHeld;
+    public bool hasBeenHeld, isHeld, isInShipRoom;
     public bool isInFactory = true;
 
     public virtual void Start() { }
@@ -331,6 +331,7 @@ public class RoundManager : NetworkBehaviour
     {
         foreach (var e in s.SpawnedEnemies) if (e) Destroy(e.gameObject);
         foreach (var o in s.spawnedSyncedObjects) if (o) Destroy(o);
+        foreach (var item in FindObjectsOfType<GrabbableObject>()) if (all || !item.isInShipRoom) Destroy(item.gameObject);
         s.SpawnedEnemies.Clear();
         s.spawnedSyncedObjects.Clear();
     });

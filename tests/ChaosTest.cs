@@ -44,8 +44,8 @@ namespace LethalChaos.Tests
             Keyboard.ReleaseAll();
             Me.isSprinting = false;
             GameNetworkManager.Instance.isHostingGame = true;
-            World.Round.gameStats.daysSpent = 0;
             World.EndRound();
+            World.Round.gameStats.daysSpent = 0;
             World.Land(0);
             World.Tick();
             Log.Clear();
