@@ -364,24 +364,24 @@ namespace UnityEngine
         public static void LogException(Exception e) => Frames.Write("Error  : Unity Log", e);
     }
 
-    /// <summary>Sends the engine's messages (Awake, Start, Update, OnDestroy) by name, as the engine does.</summary>
+    /// <summary>Sends the engine's messages (Awake, Start, Update, OnDestroy, OnTriggerEnter2D) by name, as the engine does.</summary>
     internal static class Messages
     {
         static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-        static MethodInfo Find(Type type, string message)
+        static MethodInfo Find(Type type, string message, Type[] parameters)
         {
             if (cache.TryGetValue((type, message), out var m)) return m;
             for (var t = type; t != null && m == null; t = t.BaseType)
-                m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
             return cache[(type, message)] = m;
         }
 
-        internal static void Send(Component c, string message)
+        internal static void Send(Component c, string message, params object[] args)
         {
-            var m = Find(c.GetType(), message);
+            var m = Find(c.GetType(), message, args.Select(a => a.GetType()).ToArray());
             if (m == null) return;
-            try { m.Invoke(c, null); }
+            try { m.Invoke(c, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 

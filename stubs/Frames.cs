@@ -1,6 +1,6 @@
 // Stand-in for the engine's player loop: the host calls Frames.Tick to play one frame (Start,
-// Update, coroutines, deferred Destroy, and async continuations posted to the main thread, as the
-// engine's own synchronisation context does). Log lines go to the console.
+// Update, 2D trigger contacts, coroutines, deferred Destroy, and async continuations posted to the
+// main thread, as the engine's own synchronisation context does). Log lines go to the console.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -47,6 +47,7 @@ namespace StandIn
                     Messages.Send(b, "Start");
                 }
                 foreach (var b in behaviours.Where(b => b)) Messages.Send(b, "Update");
+                Collider2D.Contacts();
                 foreach (var co in coroutines.ToArray()) co.Step();
                 coroutines.RemoveAll(c => c.done);
                 DestroyPending();

@@ -105,6 +105,7 @@ namespace LethalChaos.Tests
         public void Losing_pong_deals_90_damage()
         {
             World.Only(29);
+            UnityEngine.InputSystem.Keyboard.Hold("I");
             Me.PlayerJumpedServerRpc();
             Assert.True(entropyBlaster.playingPong);
             World.Tick();

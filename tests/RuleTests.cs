@@ -1,6 +1,6 @@
 // The rules, branches and error paths the jobs rest on: runEvent's guards, the chance scaling, the
-// throttler, the spawners' give-back, cleanup after a wipe, fog roll-back, pong's setting and the
-// item randomizer's seed.
+// throttler, the spawners' give-back, cleanup after a wipe, fog roll-back, pong's setting and its
+// win, the backward time jump and the item randomizer's seed.
 using System.Collections.Generic;
 using System.Linq;
 using LethalChaos.EntropySystem.Util;
@@ -139,6 +139,32 @@ namespace LethalChaos.Tests
             World.Tick();
             Assert.False(entropyBlaster.playingPong);
             Assert.Equal(100, Me.health);
+        }
+
+        [Fact]
+        public void A_still_paddle_returns_the_ball_and_pong_is_won_with_no_damage_when_the_computer_misses()
+        {
+            int wins = Ball.Player1Score, losses = Ball.Player2Score;
+            World.Only(29);
+            Me.PlayerJumpedServerRpc();
+            GameObject.Find("Pong(Clone)").GetComponentInChildren<NPC>().skill = 0;
+            World.Tick();
+            Assert.False(entropyBlaster.playingPong);
+            Assert.Equal((wins + 1, losses), (Ball.Player1Score, Ball.Player2Score));
+            Assert.Equal(100, Me.health);
+        }
+
+        [Fact]
+        public void The_backward_time_jump_moves_the_clock_back_10_minutes_but_not_before_the_day_starts()
+        {
+            World.Only(15);
+            World.Clock.globalTime = 300f;
+            Me.PlayerJumpedServerRpc();
+            Assert.Equal(290f, World.Clock.globalTime);
+
+            World.Clock.globalTime = 105f;
+            Me.PlayerJumpedServerRpc();
+            Assert.Equal(105f, World.Clock.globalTime);
         }
 
         [Fact]
