@@ -39,7 +39,7 @@ public class NPC : MonoBehaviour
             {
             // Ball returns also take 3 off skill, so the starting 34 drops below 1 on the twelfth
             // return.
-            skill -= 4;
+            skill -= 3;
             }
     }
 }

@@ -122,7 +122,8 @@ public class DocileLocustBeesAI : EnemyAI
 
 public class SandSpiderAI : EnemyAI
 {
-    public void PlayerTripWebServerRpc(int trapID, int playerNum) => On.SandSpiderAI.Run_PlayerTripWebServerRpc(this, trapID, playerNum, (s, t, p) => { });
+    public void PlayerTripWebServerRpc(int trapID, int playerNum) => On.SandSpiderAI.Run_PlayerTripWebServerRpc(this, trapID, playerNum, (s, t, p) =>
+        Debug.Log($"[Game] {StartOfRound.Instance.allPlayerScripts[p].playerUsername} trips web {t}"));
     public void SpawnWebTrapClientRpc(Vector3 startPosition, Vector3 endPosition) => Debug.Log($"[Game] web trap from {startPosition} to {endPosition}");
 }
 
@@ -312,6 +313,15 @@ public class RoundManager : NetworkBehaviour
     void Start() => On.RoundManager.Run_Start(this, s => { if (s.playersManager == null) s.playersManager = StartOfRound.Instance; });
 
     public void FlickerLights(bool flickerFlashlights = false, bool disableFlashlights = false) => Debug.Log("[Game] the lights flicker");
+    public void SyncScrapValuesClientRpc(NetworkObjectReference[] spawnedScrap, int[] allScrapValue)
+    {
+        for (int i = 0; i < spawnedScrap.Length; i++)
+            foreach (var item in FindObjectsOfType<GrabbableObject>().Where(g => g.NetworkObjectId == spawnedScrap[i].NetworkObjectId))
+            {
+                item.SetScrapValue(allScrapValue[i]);
+                Debug.Log($"[Game] clients see {item.name} worth {allScrapValue[i]}");
+            }
+    }
     public void LightningStrikeClientRpc(Vector3 strikePosition) => FindObjectOfType<StormyWeather>().LightningStrike(strikePosition, true);
 
     public static void PlayRandomClip(AudioSource audioSource, AudioClip[] clipsArray, bool randomize = true, float oneShotVolume = 1f, int audibleNoiseID = 0, int maxIndex = 1000)

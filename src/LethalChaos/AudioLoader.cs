@@ -103,16 +103,21 @@ namespace LethalChaos
             await youtube.Videos.Streams.DownloadAsync(audioStreamInfo, rawPath);
 
             // Convert to WAV using MediaFoundationReader + WaveFileWriter
-            using (var reader = new MediaFoundationReader(rawPath))
+            try
             {
-                // MediaFoundationReader decodes through Windows Media Foundation. CreateWaveFile
-                // writes every decoded sample out, in the reader's output format, before the
-                // reader is disposed.
-                WaveFileWriter.CreateWaveFile(wavPath, reader);
+                using (var reader = new MediaFoundationReader(rawPath))
+                {
+                    // MediaFoundationReader decodes through Windows Media Foundation. CreateWaveFile
+                    // writes every decoded sample out, in the reader's output format, before the
+                    // reader is disposed.
+                    WaveFileWriter.CreateWaveFile(wavPath, reader);
+                }
             }
-
-            // cleanup raw file
-            try { File.Delete(rawPath); } catch { /* ignore cleanup errors */ }
+            finally
+            {
+                // cleanup raw file, also when decoding fails
+                try { File.Delete(rawPath); } catch { /* ignore cleanup errors */ }
+            }
 
             // Only the raw download is removed. The WAV stays in workingDir, and nothing in this
             // class deletes it.

@@ -13,11 +13,11 @@ namespace LethalChaos
     {
         [InputAction(KeyboardControl.I, GamepadControl = GamepadControl.Dpad_Up, Name = "PongGameUp")]
         public InputAction pongUp { get; set; }
-        [InputAction(KeyboardControl.R, GamepadControl = GamepadControl.Dpad_Up, Name = "PongGameDown")]
+        [InputAction(KeyboardControl.R, GamepadControl = GamepadControl.Dpad_Up, Name = "PongGameUpAlt")]
         public InputAction pongUpAlt { get; set; }
         [InputAction(KeyboardControl.K, GamepadControl = GamepadControl.Dpad_Down, Name = "PongGameDown")]
         public InputAction pongDown { get; set; }
-        [InputAction(KeyboardControl.T, GamepadControl = GamepadControl.Dpad_Down, Name = "PongGameDown")]
+        [InputAction(KeyboardControl.T, GamepadControl = GamepadControl.Dpad_Down, Name = "PongGameDownAlt")]
         public InputAction pongDownAlt { get; set; }
     }
 }

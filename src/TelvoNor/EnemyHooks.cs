@@ -24,7 +24,7 @@ namespace TelvoNor
 
             try
             {
-                // The body runs only when destroy is false. The position is read from
+                // The event is queued only when destroy is false. The position is read from
                 // serverPosition before orig runs, so it is where the enemy stood as the kill
                 // began.
                 On.EnemyAI.KillEnemy += (orig, self, destroy) => {
@@ -38,7 +38,11 @@ namespace TelvoNor
                         // marker object is still alive while queueHook runs and for the rest of
                         // this frame.
                         UnityEngine.Object.Destroy(gameObject);
-                    }   
+                    }
+                    else
+                    {
+                        orig(self, destroy);
+                    }
                 };
             }
             catch (Exception e)
@@ -225,6 +229,7 @@ namespace TelvoNor
                 // WebTrip is placed at the spider's position, not at the position of the player
                 // who tripped the web.
                 On.SandSpiderAI.PlayerTripWebServerRpc += (orig, self, trapID, playerNum) => {
+                    orig(self, trapID, playerNum);
                     GameObject gameObject = new GameObject();
                     gameObject.transform.position = self.transform.position;
                     EntropyEngine.getMoonHost().queueHook("WebTrip", gameObject, true, true);

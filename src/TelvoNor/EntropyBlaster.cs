@@ -246,6 +246,10 @@ namespace TelvoNor
 
 				// Runs up to five rounds. Each round re-reads the nearest player and tries up to
 				// five random points. navHit serves only as scratch output for SamplePosition.
+				// width is the ring beyond inner_threshold: with inner 3 and outer 25 it is 22, so
+				// each offset is 3 plus up to 22, putting x and z each 3–25 m from the player in
+				// the chosen direction.
+				float width = outer_threshold - inner_threshold;
 				for (int k = 0; k < 5; k++)
 				{
 					RoundManager rnd = RoundManager.Instance;
@@ -281,19 +285,14 @@ namespace TelvoNor
 						try
 						{
 
-							// outer_threshold becomes the width of the ring beyond
-							// inner_threshold. On the first pass with inner 3 and outer 25, the
-							// width is 22, so each offset is 3 plus up to 22, putting x and z each
-							// 3–25 m from the player in the chosen direction.
-							outer_threshold -= inner_threshold;
-							float xCoord = nearestPlayer.transform.position.x + (inner_threshold + outer_threshold * (float)EntropyEngine.rnd.NextDouble()) * sign;
-							float zCoord = nearestPlayer.transform.position.z + (inner_threshold + outer_threshold * (float)EntropyEngine.rnd.NextDouble()) * sign2;
+							float xCoord = nearestPlayer.transform.position.x + (inner_threshold + width * (float)EntropyEngine.rnd.NextDouble()) * sign;
+							float zCoord = nearestPlayer.transform.position.z + (inner_threshold + width * (float)EntropyEngine.rnd.NextDouble()) * sign2;
 							// The candidate keeps the player's height. SamplePosition then snaps
-							// it to the nearest NavMesh point within the current width, searching
+							// it to the nearest NavMesh point within the ring width, searching
 							// all areas (mask -1).
 							Vector3 spawnPositionPoint = new Vector3(xCoord, nearestPlayer.transform.position.y, zCoord);
 
-							if (NavMesh.SamplePosition(spawnPositionPoint, out navHit, (float)outer_threshold, -1))
+							if (NavMesh.SamplePosition(spawnPositionPoint, out navHit, width, -1))
 							{ //Does it find any navmesh?
 								// A snapped point can drift closer to some player than
 								// inner_threshold, so it is used only if every player is at least
@@ -836,6 +835,7 @@ namespace TelvoNor
 					{
 						networkObject
 					};
+					rnd.SyncScrapValuesClientRpc(scrapRefs, scrapValues);
 					Accumulators.itemGetMult *= 0.7f;
 					gameObject.GetComponent<GrabbableObject>().SetScrapValue(componentInChildren.scrapValue);
 					// Registered in destroyOnFail, unlike the enemies and hazards, which go to
@@ -864,6 +864,8 @@ namespace TelvoNor
 				PlayerControllerB pc = pl.GetComponent<PlayerControllerB>();
 				Vector3 pos = Vector3.zero;
 				pos = entropyBlaster.safeRandomizedPositionFlex(target, 0, 25, 0);
+				if (pos == Vector3.zero)
+					return;
 				Plugin.rpcCalls.teleportPlayerClientRpc(pc.NetworkObjectId, pos);
 			}
 
@@ -1046,6 +1048,8 @@ namespace TelvoNor
 			position = safeRandomizedPositionFlex(target, 0, 45, 0);
 
 			Quaternion randRot = UnityEngine.Random.rotation;
+			if (position == Vector3.zero)
+				return;
 
 			// The first loaded SandWormAI is cloned and activated as a plain object. Its enemyType
 			// prefab is then instantiated separately, and that second copy is the one spawned on
@@ -1116,18 +1120,25 @@ namespace TelvoNor
 				UnityEngine.Debug.Log("bruh");
 			}
 			await Task.Delay(25000);
-			// After 25 s only the first ladder's held state is checked. If nobody ever held it,
-			// both copies are destroyed; otherwise the template from the lookup is added to
+			// After 25 s each ladder that nobody ever held is destroyed; a held one is added to
 			// destroyOnFail.
 			if ((!ITEM.hasBeenHeld) && (!ITEM.isHeld))
 			{
 				UnityEngine.Object.Destroy(ladder);
+			}
+
+			else
+			{
+				EntityDestructionManager.destroyOnFail.Add(ladder);
+			}
+			if ((!ITEM2.hasBeenHeld) && (!ITEM2.isHeld))
+			{
 				UnityEngine.Object.Destroy(ladder2);
 			}
 
 			else
 			{
-				EntityDestructionManager.destroyOnFail.Add(ladderbase);
+				EntityDestructionManager.destroyOnFail.Add(ladder2);
 			}
 
 		}
@@ -1153,8 +1164,8 @@ namespace TelvoNor
 			ladder.GetComponent<BoomboxItem>().ItemActivate(true, true);
 			ladder.GetComponent<BoomboxItem>().UseItemOnClient(true);
 			await Task.Delay(25000);
-			// Same 25 s rule as the ladder: destroyed if never held, otherwise the template goes
-			// to destroyOnFail.
+			// Same 25 s rule as the ladder: destroyed if never held, otherwise it goes to
+			// destroyOnFail.
 			if ((!ITEM.hasBeenHeld) && (!ITEM.isHeld))
 			{
 				UnityEngine.Object.Destroy(ladder);
@@ -1162,7 +1173,7 @@ namespace TelvoNor
 
 			else
 			{
-				EntityDestructionManager.destroyOnFail.Add(ladderbase);
+				EntityDestructionManager.destroyOnFail.Add(ladder);
 			}
 
 		}
@@ -1195,7 +1206,7 @@ namespace TelvoNor
 
 			else
 			{
-				EntityDestructionManager.destroyOnFail.Add(ladderbase);
+				EntityDestructionManager.destroyOnFail.Add(ladder);
 			}
 
 		}
@@ -1356,9 +1367,9 @@ namespace TelvoNor
 			}
 			spoderRef = spoder;
 			SandSpiderAI SPIDER = spoder.GetComponent<SandSpiderAI>();
-			// The web runs from the chosen point to an end point whose x and z are each offset by
-			// a random amount in (-25, 25].
-			SPIDER.SpawnWebTrapClientRpc(position, position + new Vector3((float)(25 - EntropyEngine.rnd.NextDouble() * 50), position.y, (float)(25 - EntropyEngine.rnd.NextDouble() * 50)));
+			// The web runs from the chosen point to an end point at the same height whose x and z
+			// are each offset by a random amount in (-25, 25].
+			SPIDER.SpawnWebTrapClientRpc(position, position + new Vector3((float)(25 - EntropyEngine.rnd.NextDouble() * 50), 0, (float)(25 - EntropyEngine.rnd.NextDouble() * 50)));
 
 		}
 		public static void miniMan(GameObject target)
@@ -1676,7 +1687,7 @@ namespace TelvoNor
 
 			foreach (InteractTrigger trigger in triggers)
 			{
-				if (EntropyEngine.rnd.Next() > 0.5f)
+				if (EntropyEngine.rnd.NextDouble() > 0.5f)
 				{
 					trigger.Interact(target.transform);
 				}

@@ -237,8 +237,8 @@ namespace TelvoNor
                     {
                         if (EntropyEngine.SimultaneousOutcomes) //If set in config, ALL valid outcomes will proceed in parallel.
                         {
-                            // In this mode each winning event starts a full pass over all events
-                            // holding the hook, so with two winners every such outcome runs twice.
+                            // In this mode the first winning event starts one pass over all events
+                            // holding the hook, and each such outcome runs once.
                             for (int j = 0; j < events.Count; j++)
                             {
                                 Event evt2 = events[j];
@@ -247,6 +247,7 @@ namespace TelvoNor
                                     runEvent(evt2.eventID, obj, isSelective, targetIsPlayer);
                                 }
                             }
+                            return;
                         }
                         else
                         {

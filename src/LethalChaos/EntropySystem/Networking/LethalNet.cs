@@ -358,9 +358,9 @@ namespace LethalChaos.EntropySystem.Networking
             try
             {
                 GameObject UI = GameObject.Find("HudBaseRotation");
-                UI.transform.rotation = new Quaternion(EntropyEngine.rnd.Next(0, 90), EntropyEngine.rnd.Next(0, 90), EntropyEngine.rnd.Next(0, 90), UI.transform.rotation.w);
+                UI.transform.rotation = Quaternion.Euler(EntropyEngine.rnd.Next(0, 90), EntropyEngine.rnd.Next(0, 90), EntropyEngine.rnd.Next(0, 90));
                 await Task.Delay(EntropyEngine.rnd.Next(50, 10000));
-                UI.transform.rotation = new Quaternion(0, 0, 0, UI.transform.rotation.w);
+                UI.transform.rotation = Quaternion.identity;
             }
             catch (Exception e)
             {
@@ -689,10 +689,14 @@ namespace LethalChaos.EntropySystem.Networking
         public void queueRandomEnemyBoltClientRpc()
         {
             EnemyAI[] enemies = FindObjectsOfType<EnemyAI>();
+            if (enemies.Length == 0)
+                return;
             EnemyAI enemy = enemies[EntropyEngine.rnd.Next(0, enemies.Length)];
             Debug.Log("enemy to convert: " + enemy);
 
             GrabbableObject bolt_og = getBolt();
+            if (bolt_og == null)
+                return;
             MeshFilter filter_og = bolt_og.GetComponent<MeshFilter>();
             Debug.Log("bolt: " + bolt_og);
             Debug.Log("bolt filter: " + filter_og);

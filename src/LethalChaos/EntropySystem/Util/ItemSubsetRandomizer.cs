@@ -22,7 +22,7 @@ namespace LethalChaos.EntropySystem.Util
 
             for (int _ = 0; _ < s; _++)
             {
-                options.Add(rnd.Next(rnd.Next(0, spawnables.Count)));
+                options.Add(rnd.Next(0, spawnables.Count));
             }
         }
 

@@ -21,7 +21,7 @@ namespace LethalChaos.EntropySystem.Util
             fogChance = Plugin.fogChance.Value;  // adding this JIC the user changes config at runtime.
             if (EntropyEngine.rnd.NextDouble() < fogChance)
             {
-                UnityEngine.Random.ColorHSV(0,1,1,1,0.5f,1);
+                fogColor = UnityEngine.Random.ColorHSV(0,1,1,1,0.5f,1);
                 fogEnabled = true;
             }
             if (EntropyEngine.rnd.NextDouble() < chance)
