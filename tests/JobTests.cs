@@ -28,6 +28,7 @@ namespace LethalChaos.Tests
             Assert.NotNull(Plugin.ChaosHostRef.GetComponent<LethalNet>());
             Assert.Contains(LethalConfigManager.Items, i => i.Name == "Generate new outcome set");
             Assert.NotNull(Plugin.controls.pongUp);
+            Assert.Equal(4, new[] { Plugin.controls.pongUp, Plugin.controls.pongUpAlt, Plugin.controls.pongDown, Plugin.controls.pongDownAlt }.Select(a => a.name).Distinct().Count());
             Assert.Contains(StartLog, l => l.Contains("Lethal Chaos is loaded!"));
         }
 
@@ -52,6 +53,30 @@ namespace LethalChaos.Tests
             Me.PlayerJumpedServerRpc();
             Assert.True(Logged("running event: 21 to 41 Experimentation"));
             Assert.True(Logged("[Audio] 'fart"));
+        }
+
+        [Fact]
+        public void Enemy_hooks_still_run_the_games_kill_and_web_trip()
+        {
+            var dog = Object.FindObjectOfType<MouthDogAI>();
+            dog.KillEnemy(true);
+            World.Tick(1);
+            Assert.True(dog.isEnemyDead);
+            Assert.False(dog);
+
+            var spider = Object.Instantiate(World.Moons[0].Enemies[1].enemyType.enemyPrefab).GetComponent<SandSpiderAI>();
+            spider.PlayerTripWebServerRpc(2, 1);
+            Object.Destroy(spider.gameObject);
+            Assert.True(Logged("[Game] Ana trips web 2"));
+        }
+
+        [Fact]
+        public void A_spawned_scrap_items_value_is_sent_to_the_clients()
+        {
+            World.Only(9);
+            Me.PlayerJumpedServerRpc();
+            var item = EntityDestructionManager.destroyOnFail.Single().GetComponent<GrabbableObject>();
+            Assert.True(Logged($"[Game] clients see {item.name} worth {item.scrapValue}"));
         }
 
         [Fact]

@@ -3,6 +3,7 @@
 // win, the backward time jump and the item randomizer's seed.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using LethalChaos.EntropySystem.Util;
 using LethalChaos.Example;
 using TelvoNor;
@@ -96,6 +97,79 @@ namespace LethalChaos.Tests
             Assert.Equal(before, Enemies);
             Assert.Equal(0f, EventThrottler.summons);
             Assert.Equal(0, EventThrottler.triggerTotals[(int)EventThrottler.EventTriggerTypes.EnemyOutside]);
+        }
+
+        [Fact]
+        public void A_failed_position_try_keeps_the_ring_around_the_player()
+        {
+            var home = Me.transform.position;
+            var (ana, bo) = (World.Round.allPlayerScripts[1].transform, World.Round.allPlayerScripts[2].transform);
+            var (anaAt, boAt) = (ana.position, bo.position);
+            // The other two stand in the middle of two of the four quadrants, so a try there fails.
+            ana.position = home + new Vector3(21.5f, 0, 21.5f);
+            bo.position = home - new Vector3(21.5f, 0, 21.5f);
+            var nodes = World.Manager.outsideAINodes.Select(n => n.transform.position).ToList();
+            try
+            {
+                for (int i = 0; i < 30; i++)
+                {
+                    var p = entropyBlaster.safeRandomizedPositionFlex(Me.gameObject, 13, 30, 0);
+                    if (nodes.Contains(p)) continue;
+                    Assert.InRange(System.Math.Abs(p.x - home.x), 13f, 30f);
+                    Assert.InRange(System.Math.Abs(p.z - home.z), 13f, 30f);
+                }
+            }
+            finally
+            {
+                (ana.position, bo.position) = (anaAt, boAt);
+            }
+        }
+
+        [Fact]
+        public void A_web_spawned_above_the_ground_ends_at_the_same_height()
+        {
+            World.Only(31);
+            var home = Me.transform.position;
+            Me.transform.position = home + Vector3.up * 10;
+            Me.PlayerJumpedServerRpc();
+            Me.transform.position = home;
+            var ends = Regex.Matches(Log.Single(l => l.Contains("web trap from")), @"\(([-\d.]+), ([-\d.]+), ([-\d.]+)\)");
+            Assert.Equal("10.00", ends[0].Groups[2].Value);
+            Assert.Equal("10.00", ends[1].Groups[2].Value);
+        }
+
+        [Fact]
+        public void Interactables_are_each_used_on_a_coin_flip()
+        {
+            var switches = Enumerable.Range(0, 20).Select(i => new GameObject("Switch" + i).AddComponent<InteractTrigger>()).ToList();
+            entropyBlaster.triggerMostInteractables(Me.gameObject, true);
+            foreach (var s in switches) Object.Destroy(s.gameObject);
+            Assert.InRange(switches.Count(s => Log.Any(l => l.EndsWith("uses " + s.name))), 1, 19);
+        }
+
+        [Fact]
+        public void After_25_seconds_unheld_spawned_props_go_and_held_ones_wait_for_a_wipe()
+        {
+            foreach (var id in new[] { 20, 27, 28 })
+            {
+                World.Only(id);
+                Me.PlayerJumpedServerRpc();
+            }
+            var ladders = Object.FindObjectsOfType<ExtensionLadderItem>();
+            var held = new GrabbableObject[] { ladders[1], Object.FindObjectOfType<BoomboxItem>(), Object.FindObjectOfType<SoccerBallProp>() };
+            foreach (var item in held) item.isHeld = true;
+            System.Threading.Thread.Sleep(25500);
+            World.Tick(2);
+            Assert.Equal(2, ladders.Length);
+            Assert.False(ladders[0]);
+            Assert.True(ladders[1]);
+            Assert.Equal(held.Select(h => h.gameObject).OrderBy(g => g.name), EntityDestructionManager.destroyOnFail.OrderBy(g => g.name));
+
+            World.Round.allPlayersDead = true;
+            World.Round.ReviveDeadPlayers();
+            World.Round.allPlayersDead = false;
+            World.Tick(1);
+            Assert.All(held, h => Assert.False(h));
         }
 
         [Fact]

@@ -864,8 +864,6 @@ namespace TelvoNor
 				PlayerControllerB pc = pl.GetComponent<PlayerControllerB>();
 				Vector3 pos = Vector3.zero;
 				pos = entropyBlaster.safeRandomizedPositionFlex(target, 0, 25, 0);
-				if (pos == Vector3.zero)
-					return;
 				Plugin.rpcCalls.teleportPlayerClientRpc(pc.NetworkObjectId, pos);
 			}
 
