@@ -22,6 +22,7 @@ namespace LethalChaos.Tests
             Assert.Contains("Level of Chaos = ", cfg);
             Assert.Contains("Spawn Spore Lizard Fog = ", cfg);
             Assert.Contains("Monster Name = ", cfg);
+            Assert.Contains("Free Healthcare (meds) Chance Multiplier = ", cfg);
             Assert.Equal(81f, ObjectCapAtLoad);
             Assert.Contains(Plugin.ChaosHostRef, NetworkPrefabs.Registered);
             Assert.NotNull(Plugin.ChaosHostRef.GetComponent<NetworkObject>());
