@@ -33,14 +33,14 @@ namespace LethalChaos
     /// The inherited Config property used throughout the class is this plugin's own config file,
     /// and it is keyed by the GUID given here.
     /// </summary>
-    [BepInPlugin("LethalChaos", "LethalChaos", "1.0.0")]
+    [BepInPlugin(PluginInfo.PLUGIN_GUID, PluginInfo.PLUGIN_NAME, PluginInfo.PLUGIN_VERSION)]
     public class Plugin : BaseUnityPlugin
     {
         /// <summary>
         /// Set only inside the MenuManager.Awake hook, and only when the menu music was replaced,
         /// so it holds that menu instance; otherwise it stays null.
         /// </summary>
-        MenuManager mm = null;
+        MenuManager menuManager = null;
         /// <summary>
         /// Created once, at the very end of Awake, after the two EntropyEngine multipliers have
         /// been set from the config.
@@ -845,8 +845,8 @@ namespace LethalChaos
             // The slider item is built here, but it is added to the menu further down along with
             // the others.
             levelOfChaosScaling = Config.Bind("Scaling", "Level of Chaos Scaling", 0f, "The amount of additional chaos added per day of progression (adds to Level of Chaos setting)");
-            //Level of Chaos
-            var cc45 = new FloatSliderConfigItem(levelOfChaosScaling, new FloatSliderOptions
+            //Level of Chaos Scaling
+            var levelOfChaosScalingConfigItem = new FloatSliderConfigItem(levelOfChaosScaling, new FloatSliderOptions
             {
                 RequiresRestart = false,
                 Min = -1f,
@@ -855,7 +855,7 @@ namespace LethalChaos
             // Uses the same -1 to 5 slider range and default of 0 as levelOfChaosScaling.
             outcomeMultScaling = Config.Bind("Scaling", "Outcome Predictability Scaling", 0f, "The amount of additional outcome multiplier chance added per day of progression (adds to Outcome Predictability setting)");
             //Outcome Mult
-            var cc46 = new FloatSliderConfigItem(outcomeMultScaling, new FloatSliderOptions
+            var outcomeMultScalingConfigItem = new FloatSliderConfigItem(outcomeMultScaling, new FloatSliderOptions
             {
                 RequiresRestart = false,
                 Min = -1f,
@@ -871,7 +871,7 @@ namespace LethalChaos
             // Default 80, also edited through a number-input item with no range limits.
             maxObjectCount = Config.Bind("Advanced", "Object Spawn Cap", 80f, "Max amount of objects this mod can spawn per moon (some objects are weighted higher than 1).");
 
-            // Default true. Its checkbox is built below as configItem.
+            // Default true. Its checkbox is built below as allowPongConfigItem.
             allowPong = Config.Bind("Other", "Pong Allowed", true, "If pong will show up as an event (client side).");
 
 
@@ -909,19 +909,19 @@ namespace LethalChaos
             });
 
             // A number input rather than a slider, so the cap has no range enforced here.
-            var maxMonsterCountCongifItem = new FloatInputFieldConfigItem(maxMonsterCount, new FloatInputFieldOptions
+            var maxMonsterCountConfigItem = new FloatInputFieldConfigItem(maxMonsterCount, new FloatInputFieldOptions
             {
                 RequiresRestart = false,
             });
 
             // Same number-input form and lack of range as the monster cap.
-            var maxObjectCountCongifItem = new FloatInputFieldConfigItem(maxObjectCount, new FloatInputFieldOptions
+            var maxObjectCountConfigItem = new FloatInputFieldConfigItem(maxObjectCount, new FloatInputFieldOptions
             {
                 RequiresRestart = false,
             });
 
             // The checkbox item for allowPong.
-            var configItem = new BoolCheckBoxConfigItem(allowPong, new BoolCheckBoxOptions
+            var allowPongConfigItem = new BoolCheckBoxConfigItem(allowPong, new BoolCheckBoxOptions
             {
                 RequiresRestart = false,
             });
@@ -930,12 +930,12 @@ namespace LethalChaos
             // was added earlier, when it was created.
             LethalConfigManager.AddConfigItem(levelOfChaosConfigItem);
             LethalConfigManager.AddConfigItem(randomOutcomeMultiplierConfigItem);
-            LethalConfigManager.AddConfigItem(cc45);
-            LethalConfigManager.AddConfigItem(cc46);
+            LethalConfigManager.AddConfigItem(levelOfChaosScalingConfigItem);
+            LethalConfigManager.AddConfigItem(outcomeMultScalingConfigItem);
             LethalConfigManager.AddConfigItem(fogChanceConfigItem);
-            LethalConfigManager.AddConfigItem(maxMonsterCountCongifItem);
-            LethalConfigManager.AddConfigItem(maxObjectCountCongifItem);
-            LethalConfigManager.AddConfigItem(configItem);
+            LethalConfigManager.AddConfigItem(maxMonsterCountConfigItem);
+            LethalConfigManager.AddConfigItem(maxObjectCountConfigItem);
+            LethalConfigManager.AddConfigItem(allowPongConfigItem);
 
             //have some fun with this bit of code i found out
             On.MenuManager.Awake += (orig, self) =>
@@ -958,9 +958,9 @@ namespace LethalChaos
                             clip => self.menuMusic = clip,
                             error => Debug.LogWarning("Lethal Chaos: custom menu music not loaded, keeping the current music.")));
                     }
-                    // Stores the menu instance only on this path, which is why mm stays null when
+                    // Stores the menu instance only on this path, which is why menuManager stays null when
                     // the music is left alone.
-                    mm = self;
+                    menuManager = self;
                 }
                 // Calling orig runs the game's original Awake. Leaving it out would skip the
                 // game's menu setup entirely.
