@@ -67,7 +67,7 @@ namespace TelvoNor
         public static ItemHooks itemhooks;
         public static PlayerHooks playerhooks;
         public static EnemyHooks enemyhooks;
-        public static ClockHook modifierhook;
+        public static ClockHook clockhook;
         public static PlanetResetHook resetHooks;
 
         public static EntityDestructionManager destructionManager = new EntityDestructionManager();
@@ -155,7 +155,7 @@ namespace TelvoNor
             itemhooks = new ItemHooks();
             playerhooks = new PlayerHooks();
             enemyhooks = new EnemyHooks();
-            modifierhook = new ClockHook();
+            clockhook = new ClockHook();
             resetHooks = new PlanetResetHook();
             WorldModifiers.Hooks();
         }
@@ -177,11 +177,11 @@ namespace TelvoNor
         /// Drawn once from the shared Random, so this host's item randomizer gets the same seed for
         /// the host's whole life.
         /// </summary>
-        private int it_randomizer_seed = EntropyEngine.rnd.Next();
+        private int itemRandomizerSeed = EntropyEngine.rnd.Next();
         /// <summary>
         /// Built lazily by queueHook from the scrap list of the level loaded at that time.
         /// </summary>
-        private ItemSubsetRandomizer it_randomizer;
+        private ItemSubsetRandomizer itemRandomizer;
         public EventThrottler throttler = new EventThrottler();
         public string planet;
         public WorldModifiers modifiers = new WorldModifiers();
@@ -219,10 +219,10 @@ namespace TelvoNor
         {
             RoundManager rm = RoundManager.Instance;
 
-            if (it_randomizer == null)
+            if (itemRandomizer == null)
             {
                 Debug.Log("Lethal Chaos: Starting Up Subset Randomizers For This Planet");
-                it_randomizer = new ItemSubsetRandomizer(rm.currentLevel.spawnableScrap, it_randomizer_seed);
+                itemRandomizer = new ItemSubsetRandomizer(rm.currentLevel.spawnableScrap, itemRandomizerSeed);
             }
 
             for (int i = 0; i < events.Count; i++)
@@ -388,9 +388,9 @@ namespace TelvoNor
                         {
                             if (EntropyEngine.getMoonHost().throttler.throttleGate(9, 10, 1, 0))
                                 return;
-                            // When reached through queueHook, it_randomizer has already been built
+                            // When reached through queueHook, itemRandomizer has already been built
                             // for this host.
-                            entropyBlaster.spawnRandomItem(obj, it_randomizer.provideItemID(), playerOrigin);
+                            entropyBlaster.spawnRandomItem(obj, itemRandomizer.provideItemID(), playerOrigin);
                         }
                         break;
                     case 10: //Teleporter
@@ -752,7 +752,7 @@ namespace TelvoNor
                 };
 
         /// <summary>
-        /// Per-hook weight used as the rd4 factor in chances: with a draw of 0.4, GrabItem's 1.0
+        /// Per-hook weight used as the weight factor in chances: with a draw of 0.4, GrabItem's 1.0
         /// gives 40, while PlayerDeath's 1000.0 gives 40000, which is capped to 100.
         /// </summary>
         public double[] implicitWeights =
@@ -828,14 +828,14 @@ namespace TelvoNor
                 {
                     hooksAttached.Add(availableHooks[i]);
                     double rd1 = rnd.NextDouble();
-                    double rd4 = implicitWeights[i];
+                    double weight = implicitWeights[i];
                     float mult = EntropyEngine.EventChanceMultiplier * Event.getUniqueMult(eventID);
                     float offset = EntropyEngine.EventChanceOffset;
                     // Chance = min(min(100 × rd1 × weight, 100) × mult, 100) + offset. Example:
                     // rd1 0.3 and weight 2.0 give 60, mult 1.5 gives 90, and offset 0 leaves 90.
                     // Mult is the global trigger multiplier times the same per-event setting used
                     // for attaching.
-                    hookChances.Add(Math.Min(Math.Min(100 * rd1 * rd4, 100) * mult,100) + offset);
+                    hookChances.Add(Math.Min(Math.Min(100 * rd1 * weight, 100) * mult,100) + offset);
                 }
             }
 
@@ -849,12 +849,12 @@ namespace TelvoNor
 
                 
                 double rd1 = rnd.NextDouble();
-                double rd4 = implicitWeights[id];
+                double weight = implicitWeights[id];
                 // This extra chance uses only the global multiplier, without the per-event
                 // setting.
                 float mult = EntropyEngine.EventChanceMultiplier;
                 float offset = EntropyEngine.EventChanceOffset;
-                hookChances.Add(Math.Min(Math.Min(100 * rd1 * rd4, 100) * mult, 100) + offset);
+                hookChances.Add(Math.Min(Math.Min(100 * rd1 * weight, 100) * mult, 100) + offset);
             }
         }
 
