@@ -175,7 +175,7 @@ namespace TelvoNor
 				GameObject nearestPlayer = nearestPlayerToCoord(target.transform.position);
 				PlayerControllerB pc = nearestPlayer.GetComponent<PlayerControllerB>();
 				GameObject[] AINodes = null;
-				RoundManager rnd = RoundManager.Instance;
+				RoundManager rm = RoundManager.Instance;
 				// areaCode 1 restricts the search to inside and 2 to outside. A mismatch with the
 				// nearest player's location returns Vector3.zero at once, and any other code
 				// allows both.
@@ -190,11 +190,11 @@ namespace TelvoNor
 
 				if (pc.isInsideFactory)
 				{
-					AINodes = rnd.insideAINodes;
+					AINodes = rm.insideAINodes;
 				}
 				else
 				{
-					AINodes = rnd.outsideAINodes;
+					AINodes = rm.outsideAINodes;
 				}
 
 				List<GameObject> acceptableNodes = new List<GameObject>();
@@ -252,7 +252,6 @@ namespace TelvoNor
 				float width = outer_threshold - inner_threshold;
 				for (int k = 0; k < 5; k++)
 				{
-					RoundManager rnd = RoundManager.Instance;
 					GameObject nearestPlayer = entropyBlaster.nearestPlayerToCoord(target.transform.position);
 					PlayerControllerB pc = nearestPlayer.GetComponent<PlayerControllerB>();
 
@@ -332,8 +331,8 @@ namespace TelvoNor
 		/// </summary>
 		public static bool avoidsAllPlayers(float inner_threshold, Vector3 pos)
 		{
-			RoundManager rnd = RoundManager.Instance;
-			foreach (PlayerControllerB pc in rnd.playersManager.allPlayerScripts)
+			RoundManager rm = RoundManager.Instance;
+			foreach (PlayerControllerB pc in rm.playersManager.allPlayerScripts)
 			{
 				if (!pc || !pc.gameObject)
 				{
@@ -384,7 +383,7 @@ namespace TelvoNor
 		public static void SpawnRandomOutsideEnemyNear(GameObject target, bool targetIsPlayer)
 		{
 			UnityEngine.Debug.Log("Lethal Chaos: Random Outside EnemyTrigger");
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 			Vector3 pos = Vector3.zero;
 			if (targetIsPlayer)
 			{
@@ -408,15 +407,15 @@ namespace TelvoNor
 				// spawner uses 0.9 on the same value.
 				if (EntropyEngine.rnd.NextDouble() < Accumulators.enemySpawnMult)
 				{
-					int ceil = rnd.currentLevel.OutsideEnemies.Count;
+					int ceil = rm.currentLevel.OutsideEnemies.Count;
 					// The exclusive upper bound makes every listed outside enemy possible, and the
 					// level must list at least one.
 					int spawnNum = EntropyEngine.rnd.Next(0, ceil);
-					GameObject obj = UnityEngine.Object.Instantiate(rnd.currentLevel.OutsideEnemies[spawnNum].enemyType.enemyPrefab, pos, Quaternion.Euler(Vector3.zero));
+					GameObject obj = UnityEngine.Object.Instantiate(rm.currentLevel.OutsideEnemies[spawnNum].enemyType.enemyPrefab, pos, Quaternion.Euler(Vector3.zero));
 					// Spawn(true) ties the enemy to the scene. It is also added to SpawnedEnemies,
 					// counted in its type's numberSpawned and queued in destroyOnLeave.
 					obj.gameObject.GetComponentInChildren<NetworkObject>().Spawn(true);
-					rnd.SpawnedEnemies.Add(obj.GetComponent<EnemyAI>());
+					rm.SpawnedEnemies.Add(obj.GetComponent<EnemyAI>());
 					obj.GetComponent<EnemyAI>().enemyType.numberSpawned++;
 					EntityDestructionManager.destroyOnLeave.Add(obj);
 
@@ -443,7 +442,7 @@ namespace TelvoNor
 		public static void SpawnRandomInsideEnemyNear(GameObject target, bool targetIsPlayer)
 		{
 			UnityEngine.Debug.Log("Lethal Chaos: Random Inside EnemyTrigger");
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 			Vector3 pos = Vector3.zero;
 			if (targetIsPlayer)
 			{
@@ -464,11 +463,11 @@ namespace TelvoNor
 			{
 				if (EntropyEngine.rnd.NextDouble() < Accumulators.enemySpawnMult)
 				{
-					int ceil = rnd.currentLevel.Enemies.Count;
+					int ceil = rm.currentLevel.Enemies.Count;
 					int spawnNum = EntropyEngine.rnd.Next(0, ceil);
-					GameObject obj = UnityEngine.Object.Instantiate(rnd.currentLevel.Enemies[spawnNum].enemyType.enemyPrefab, pos, Quaternion.Euler(Vector3.zero));
+					GameObject obj = UnityEngine.Object.Instantiate(rm.currentLevel.Enemies[spawnNum].enemyType.enemyPrefab, pos, Quaternion.Euler(Vector3.zero));
 					obj.gameObject.GetComponentInChildren<NetworkObject>().Spawn(true);
-					rnd.SpawnedEnemies.Add(obj.GetComponent<EnemyAI>());
+					rm.SpawnedEnemies.Add(obj.GetComponent<EnemyAI>());
 					obj.GetComponent<EnemyAI>().enemyType.numberSpawned++;
 					EntityDestructionManager.destroyOnLeave.Add(obj);
 					// Inside spawns lower the shared chance faster, ×0.9 each time: e.g. 1 → 0.9 →
@@ -524,11 +523,11 @@ namespace TelvoNor
 			}
 			else
 			{
-				RoundManager rnd = RoundManager.Instance;
-				int mapOptionIndex = EntropyEngine.rnd.Next(0, rnd.currentLevel.spawnableMapObjects.Length);
+				RoundManager rm = RoundManager.Instance;
+				int mapOptionIndex = EntropyEngine.rnd.Next(0, rm.currentLevel.spawnableMapObjects.Length);
 				// Picks uniformly among the level's spawnable map objects and parents the clone
 				// under the shared btransform.
-				GameObject mapObj = UnityEngine.Object.Instantiate(rnd.currentLevel.spawnableMapObjects[mapOptionIndex].prefabToSpawn, pos, Quaternion.identity, btransform);
+				GameObject mapObj = UnityEngine.Object.Instantiate(rm.currentLevel.spawnableMapObjects[mapOptionIndex].prefabToSpawn, pos, Quaternion.identity, btransform);
 				mapObj.GetComponent<Unity.Netcode.NetworkObject>().Spawn(destroyWithScene: true);
 				EntityDestructionManager.destroyOnLeave.Add(mapObj);
 			}
@@ -560,10 +559,10 @@ namespace TelvoNor
 			}
 			else
 			{
-				RoundManager rnd = RoundManager.Instance;
+				RoundManager rm = RoundManager.Instance;
 				// Always uses entry 1 of the level's spawnable map objects, at 12–40 m from the
 				// player, so the level must list at least two entries.
-				GameObject mapObj = UnityEngine.Object.Instantiate(rnd.currentLevel.spawnableMapObjects[1].prefabToSpawn, pos, Quaternion.identity, btransform);
+				GameObject mapObj = UnityEngine.Object.Instantiate(rm.currentLevel.spawnableMapObjects[1].prefabToSpawn, pos, Quaternion.identity, btransform);
 				mapObj.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
 				EntityDestructionManager.destroyOnLeave.Add(mapObj);
 			}
@@ -595,9 +594,9 @@ namespace TelvoNor
 			}
 			else
 			{
-				RoundManager rnd = RoundManager.Instance;
+				RoundManager rm = RoundManager.Instance;
 				// Uses entry 0 of the same list, at 10–20 m.
-				GameObject mapObj = UnityEngine.Object.Instantiate(rnd.currentLevel.spawnableMapObjects[0].prefabToSpawn, pos, Quaternion.identity, btransform);
+				GameObject mapObj = UnityEngine.Object.Instantiate(rm.currentLevel.spawnableMapObjects[0].prefabToSpawn, pos, Quaternion.identity, btransform);
 				mapObj.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
 				EntityDestructionManager.destroyOnLeave.Add(mapObj);
 			}
@@ -635,7 +634,7 @@ namespace TelvoNor
 		/// <param name="target"></param>
 		public static void spawnHive(GameObject target, bool targetIsPlayer)
 		{
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 			Quaternion rot = UnityEngine.Random.rotation;
 
 			UnityEngine.Debug.Log("Lethal Chaos: Spawn Hive Trigger");
@@ -659,7 +658,7 @@ namespace TelvoNor
 			{
 				// FindObjectsOfTypeAll also returns inactive objects, so the first RedLocustBees
 				// found serves as the template, and at least one must be loaded.
-				RedLocustBees[] lst = (RedLocustBees[])UnityEngine.Resources.FindObjectsOfTypeAll<RedLocustBees>();
+				RedLocustBees[] lst = UnityEngine.Resources.FindObjectsOfTypeAll<RedLocustBees>();
 				RedLocustBees bees = lst[0];
 				UnityEngine.Debug.Log("bee obj: " + bees.name + " - " + bees.GetType() + " - " + bees.ToString());
 				GameObject hive = bees.gameObject;
@@ -669,7 +668,7 @@ namespace TelvoNor
 				GameObject mapObj = UnityEngine.Object.Instantiate(hive, pos, Quaternion.identity, new GameObject().transform);
 
 				mapObj.GetComponentInChildren<Unity.Netcode.NetworkObject>().Spawn(destroyWithScene: true);
-				rnd.SpawnedEnemies.Add(mapObj.GetComponent<EnemyAI>());
+				rm.SpawnedEnemies.Add(mapObj.GetComponent<EnemyAI>());
 
 				mapObj.SetActive(true);
 
@@ -681,7 +680,7 @@ namespace TelvoNor
 
 		public static void spawnRandomPropInside(GameObject target, bool targetIsPlayer)
 		{
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 
 			Vector3 pos = Vector3.zero;
 			if (targetIsPlayer)
@@ -707,26 +706,26 @@ namespace TelvoNor
 					SpawnSyncedObject[] objs = UnityEngine.Object.FindObjectsOfType<SpawnSyncedObject>();
 					if (objs != null)
 					{
-						rnd.mapPropsContainer = GameObject.FindGameObjectWithTag("MapPropsContainer");
+						rm.mapPropsContainer = GameObject.FindGameObjectWithTag("MapPropsContainer");
 						
 						UnityEngine.Debug.Log($"Lethal Chaos: Spawning synced inside prop on server. Choices Length: {objs.Length}");
 						// With no such objects the array is empty and Next(0, 0) gives 0, which
 						// throws on indexing; the catch logs this and nothing spawns.
 						int propSpawn = EntropyEngine.rnd.Next(0, objs.Length);	
-						GameObject value4 = UnityEngine.Object.Instantiate(objs[propSpawn].spawnPrefab, pos, target.transform.rotation, new GameObject().transform);
-						if (value4 != null)
+						GameObject prop = UnityEngine.Object.Instantiate(objs[propSpawn].spawnPrefab, pos, target.transform.rotation, new GameObject().transform);
+						if (prop != null)
 						{
-							value4.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
+							prop.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
 							// The prop is tracked both in RoundManager's spawnedSyncedObjects and
 							// in destroyOnLeave.
-							rnd.spawnedSyncedObjects.Add(value4);
-							EntityDestructionManager.destroyOnLeave.Add(value4);
+							rm.spawnedSyncedObjects.Add(prop);
+							EntityDestructionManager.destroyOnLeave.Add(prop);
 						}
 					}
 				}
-				catch (Exception arg2)
+				catch (Exception e)
 				{
-					UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {arg2}");
+					UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {e}");
 					return;
 				}
 			}
@@ -734,7 +733,7 @@ namespace TelvoNor
 
 		public static void spawnRandomPropOutside(GameObject target, bool targetIsPlayer)
 		{
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 			Vector3 pos = Vector3.zero;
 			if (targetIsPlayer)
 			{
@@ -756,22 +755,22 @@ namespace TelvoNor
 					SpawnSyncedObject[] objs = UnityEngine.Object.FindObjectsOfType<SpawnSyncedObject>();
 					if (objs != null)
 					{
-						rnd.mapPropsContainer = GameObject.FindGameObjectWithTag("MapPropsContainer");
+						rm.mapPropsContainer = GameObject.FindGameObjectWithTag("MapPropsContainer");
 						
 						UnityEngine.Debug.Log($"Lethal Chaos: Spawning synced outside prop on server. Choices Length: {objs.Length}");
 						int propSpawn = EntropyEngine.rnd.Next(0, objs.Length);
-						GameObject value4 = UnityEngine.Object.Instantiate(objs[propSpawn].spawnPrefab, pos, target.transform.rotation, new GameObject().transform);
-						if (value4 != null)
+						GameObject prop = UnityEngine.Object.Instantiate(objs[propSpawn].spawnPrefab, pos, target.transform.rotation, new GameObject().transform);
+						if (prop != null)
 						{
-							value4.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
-							rnd.spawnedSyncedObjects.Add(value4);
-							EntityDestructionManager.destroyOnLeave.Add(value4);
+							prop.GetComponent<NetworkObject>().Spawn(destroyWithScene: true);
+							rm.spawnedSyncedObjects.Add(prop);
+							EntityDestructionManager.destroyOnLeave.Add(prop);
 						}
 					}
 				}
-				catch (Exception arg2)
+				catch (Exception e)
 				{
-					UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {arg2}");
+					UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {e}");
 					return;
 				}
 			}
@@ -786,7 +785,7 @@ namespace TelvoNor
 			
 			// id must be a valid index into the current level's spawnableScrap; a bad id throws
 			// inside the try and is only logged.
-			RoundManager rnd = RoundManager.Instance;
+			RoundManager rm = RoundManager.Instance;
 			
 			try
 			{
@@ -812,40 +811,40 @@ namespace TelvoNor
 				if (EntropyEngine.rnd.NextDouble() < Accumulators.itemGetMult)
 				{
 
-					Item spawnableItem = rnd.currentLevel.spawnableScrap[id].spawnableItem;
+					Item spawnableItem = rm.currentLevel.spawnableScrap[id].spawnableItem;
 					GameObject gameObject = UnityEngine.Object.Instantiate(spawnableItem.spawnPrefab, pos, Quaternion.identity, new GameObject().transform);
-					GrabbableObject componentInChildren = gameObject.GetComponent<GrabbableObject>();
+					GrabbableObject grabbable = gameObject.GetComponent<GrabbableObject>();
 
 					// Sets the item to its configured resting rotation and zeroes fallTime before
 					// the network spawn.
-					componentInChildren.transform.rotation = Quaternion.Euler(componentInChildren.itemProperties.restingRotation);
-					componentInChildren.fallTime = 0f;
+					grabbable.transform.rotation = Quaternion.Euler(grabbable.itemProperties.restingRotation);
+					grabbable.fallTime = 0f;
 					// The value is a random integer in [minValue, maxValue) scaled by the level
 					// multiplier and truncated. For example, min 50 and max 100 with a roll of 80
 					// and a multiplier of 0.4 gives 32.
-					componentInChildren.scrapValue = (int)((float)EntropyEngine.rnd.Next(spawnableItem.minValue, spawnableItem.maxValue) * rnd.scrapValueMultiplier);
-					componentInChildren.SetScrapValue(componentInChildren.scrapValue);
+					grabbable.scrapValue = (int)(EntropyEngine.rnd.Next(spawnableItem.minValue, spawnableItem.maxValue) * rm.scrapValueMultiplier);
+					grabbable.SetScrapValue(grabbable.scrapValue);
 					NetworkObject networkObject = gameObject.GetComponent<NetworkObject>();
 					networkObject.Spawn();
 					int[] scrapValues = new int[1]
 					{
-						componentInChildren.scrapValue
+						grabbable.scrapValue
 					};
 					NetworkObjectReference[] scrapRefs = new NetworkObjectReference[1]
 					{
 						networkObject
 					};
-					rnd.SyncScrapValuesClientRpc(scrapRefs, scrapValues);
+					rm.SyncScrapValuesClientRpc(scrapRefs, scrapValues);
 					Accumulators.itemGetMult *= 0.7f;
-					gameObject.GetComponent<GrabbableObject>().SetScrapValue(componentInChildren.scrapValue);
+					gameObject.GetComponent<GrabbableObject>().SetScrapValue(grabbable.scrapValue);
 					// Registered in destroyOnFail, unlike the enemies and hazards, which go to
 					// destroyOnLeave.
 					EntityDestructionManager.destroyOnFail.Add(gameObject);
 				}
 			}
-			catch (Exception arg2)
+			catch (Exception e)
 			{
-				UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {arg2}");
+				UnityEngine.Debug.Log($"Exception! Unable to sync spawned objects on host; {e}");
 
 				return;
 			}
@@ -876,7 +875,6 @@ namespace TelvoNor
 		public static void LBolt(GameObject target, bool targetIsPlayer)
 		{
 
-			RoundManager rnd = RoundManager.Instance;
 			UnityEngine.Debug.Log("Lethal Chaos: Spawning LBolt");
 			Vector3 pos = Vector3.zero;
 			if (targetIsPlayer)
@@ -1052,27 +1050,27 @@ namespace TelvoNor
 			// The first loaded SandWormAI is cloned and activated as a plain object. Its enemyType
 			// prefab is then instantiated separately, and that second copy is the one spawned on
 			// the network and listed in SpawnedEnemies.
-			SandWormAI[] worms = (SandWormAI[])UnityEngine.Resources.FindObjectsOfTypeAll<SandWormAI>();
-			GameObject WORMBASE = worms[0].gameObject;
-			UnityEngine.Debug.Log("worm obj: "+WORMBASE.gameObject);
-			GameObject worm = UnityEngine.Object.Instantiate(WORMBASE, position, randRot, new GameObject().transform);
+			SandWormAI[] worms = UnityEngine.Resources.FindObjectsOfTypeAll<SandWormAI>();
+			GameObject wormBase = worms[0].gameObject;
+			UnityEngine.Debug.Log("worm obj: "+wormBase.gameObject);
+			GameObject worm = UnityEngine.Object.Instantiate(wormBase, position, randRot, new GameObject().transform);
 			UnityEngine.Debug.Log("worm init: " + worm);
 			worm.SetActive(true);
 
-			SandWormAI AI = worm.GetComponent<SandWormAI>();
-			GameObject worm2 = UnityEngine.Object.Instantiate(AI.enemyType.enemyPrefab, position, randRot);
+			SandWormAI wormAI = worm.GetComponent<SandWormAI>();
+			GameObject worm2 = UnityEngine.Object.Instantiate(wormAI.enemyType.enemyPrefab, position, randRot);
             worm2.gameObject.GetComponentInChildren<NetworkObject>().Spawn(true);
             RoundManager.Instance.SpawnedEnemies.Add(worm2.GetComponent<EnemyAI>());
-            UnityEngine.Debug.Log("AI: " + AI);
-			AI.name = "gamer";
+            UnityEngine.Debug.Log("AI: " + wormAI);
+			wormAI.name = "gamer";
 			worm2.name = "true gamer";
-			SandWormAI AI2 = worm2.GetComponent<SandWormAI>();
-			UnityEngine.Debug.Log("AI2 Comp " + AI2);
+			SandWormAI wormAI2 = worm2.GetComponent<SandWormAI>();
+			UnityEngine.Debug.Log("AI2 Comp " + wormAI2);
 			UnityEngine.Debug.Log("Lethal Chaos: Worm Emerge");
 			// Half a second after spawning, the networked worm is told to emerge by calling its
 			// server RPC directly.
 			await Task.Delay(500);
-			AI2.EmergeServerRpc(0);
+			wormAI2.EmergeServerRpc(0);
 
 			// Both copies are destroyed after ten more seconds, whatever the worm did.
 			await Task.Delay(10000);
@@ -1095,23 +1093,22 @@ namespace TelvoNor
 				return;
 			// Two copies of the first loaded ExtensionLadderItem are spawned at the same spot and
 			// rotation.
-			ExtensionLadderItem[] ladders = (ExtensionLadderItem[])UnityEngine.Resources.FindObjectsOfTypeAll<ExtensionLadderItem>();
-			GameObject ladderbase = ladders[0].gameObject;
-			GameObject ladder = UnityEngine.Object.Instantiate(ladderbase, position, randRot, new GameObject().transform);
-			ExtensionLadderItem ITEM = ladder.GetComponent<ExtensionLadderItem>();
+			ExtensionLadderItem[] ladders = UnityEngine.Resources.FindObjectsOfTypeAll<ExtensionLadderItem>();
+			GameObject ladderBase = ladders[0].gameObject;
+			GameObject ladder = UnityEngine.Object.Instantiate(ladderBase, position, randRot, new GameObject().transform);
+			ExtensionLadderItem ladderItem = ladder.GetComponent<ExtensionLadderItem>();
 			ladder.GetComponentInChildren<NetworkObject>().Spawn(true);
 
-			GameObject ladderbase2 = ladders[0].gameObject;
-			GameObject ladder2 = UnityEngine.Object.Instantiate(ladderbase, position, randRot, new GameObject().transform);
-			ExtensionLadderItem ITEM2 = ladder2.GetComponent<ExtensionLadderItem>();
+			GameObject ladder2 = UnityEngine.Object.Instantiate(ladderBase, position, randRot, new GameObject().transform);
+			ExtensionLadderItem ladderItem2 = ladder2.GetComponent<ExtensionLadderItem>();
 			ladder2.GetComponentInChildren<NetworkObject>().Spawn(true);
 			try
 			{
 				// Clients activate each ladder by id. A failure here is logged and swallowed, so
 				// the timed check below still runs.
-				Plugin.rpcCalls.activateLadderClientRpc(ITEM.NetworkObjectId);
+				Plugin.rpcCalls.activateLadderClientRpc(ladderItem.NetworkObjectId);
 
-				Plugin.rpcCalls.activateLadderClientRpc(ITEM2.NetworkObjectId);
+				Plugin.rpcCalls.activateLadderClientRpc(ladderItem2.NetworkObjectId);
 			}
 			catch (Exception e)
 			{
@@ -1120,7 +1117,7 @@ namespace TelvoNor
 			await Task.Delay(25000);
 			// After 25 s each ladder that nobody ever held is destroyed; a held one is added to
 			// destroyOnFail.
-			if ((!ITEM.hasBeenHeld) && (!ITEM.isHeld))
+			if ((!ladderItem.hasBeenHeld) && (!ladderItem.isHeld))
 			{
 				UnityEngine.Object.Destroy(ladder);
 			}
@@ -1129,7 +1126,7 @@ namespace TelvoNor
 			{
 				EntityDestructionManager.destroyOnFail.Add(ladder);
 			}
-			if ((!ITEM2.hasBeenHeld) && (!ITEM2.isHeld))
+			if ((!ladderItem2.hasBeenHeld) && (!ladderItem2.isHeld))
 			{
 				UnityEngine.Object.Destroy(ladder2);
 			}
@@ -1151,27 +1148,27 @@ namespace TelvoNor
 			
 			if (position == Vector3.zero)
 				return;
-			BoomboxItem[] ladders = (BoomboxItem[])UnityEngine.Resources.FindObjectsOfTypeAll<BoomboxItem>();
-			GameObject ladderbase = ladders[0].gameObject;
-			GameObject ladder = UnityEngine.Object.Instantiate(ladderbase, position, randRot, new GameObject().transform);
-			BoomboxItem ITEM = ladder.GetComponent<BoomboxItem>();
-			ladder.GetComponentInChildren<Unity.Netcode.NetworkObject>().Spawn(true);
+			BoomboxItem[] boomboxes = UnityEngine.Resources.FindObjectsOfTypeAll<BoomboxItem>();
+			GameObject boomboxBase = boomboxes[0].gameObject;
+			GameObject boombox = UnityEngine.Object.Instantiate(boomboxBase, position, randRot, new GameObject().transform);
+			BoomboxItem boomboxItem = boombox.GetComponent<BoomboxItem>();
+			boombox.GetComponentInChildren<Unity.Netcode.NetworkObject>().Spawn(true);
 			// Start, ItemActivate and UseItemOnClient are called directly on this copy to make the
 			// boombox play; no RPC is sent for it.
-			ladder.GetComponentInChildren<BoomboxItem>().Start();
-			ladder.GetComponent<BoomboxItem>().ItemActivate(true, true);
-			ladder.GetComponent<BoomboxItem>().UseItemOnClient(true);
+			boombox.GetComponentInChildren<BoomboxItem>().Start();
+			boombox.GetComponent<BoomboxItem>().ItemActivate(true, true);
+			boombox.GetComponent<BoomboxItem>().UseItemOnClient(true);
 			await Task.Delay(25000);
 			// Same 25 s rule as the ladder: destroyed if never held, otherwise it goes to
 			// destroyOnFail.
-			if ((!ITEM.hasBeenHeld) && (!ITEM.isHeld))
+			if ((!boomboxItem.hasBeenHeld) && (!boomboxItem.isHeld))
 			{
-				UnityEngine.Object.Destroy(ladder);
+				UnityEngine.Object.Destroy(boombox);
 			}
 
 			else
 			{
-				EntityDestructionManager.destroyOnFail.Add(ladder);
+				EntityDestructionManager.destroyOnFail.Add(boombox);
 			}
 
 		}
@@ -1186,25 +1183,25 @@ namespace TelvoNor
 			Quaternion randRot = UnityEngine.Random.rotation;
 			if (position == Vector3.zero)
 				return;
-			SoccerBallProp[] ladders = (SoccerBallProp[])UnityEngine.Resources.FindObjectsOfTypeAll<SoccerBallProp>();
-			GameObject ladderbase = ladders[0].gameObject;
+			SoccerBallProp[] balls = UnityEngine.Resources.FindObjectsOfTypeAll<SoccerBallProp>();
+			GameObject ballBase = balls[0].gameObject;
 			// The ball is spawned with identity rotation, and bigBallsClientRpc lets clients apply
 			// the effect to it by network id.
-			GameObject ladder = UnityEngine.Object.Instantiate(ladderbase, position, Quaternion.identity, new GameObject().transform);
-			SoccerBallProp ITEM = ladder.GetComponent<SoccerBallProp>();
-			ladder.GetComponentInChildren<NetworkObject>().Spawn(true);
-			ladder.GetComponentInChildren<SoccerBallProp>().Start();
+			GameObject ball = UnityEngine.Object.Instantiate(ballBase, position, Quaternion.identity, new GameObject().transform);
+			SoccerBallProp ballProp = ball.GetComponent<SoccerBallProp>();
+			ball.GetComponentInChildren<NetworkObject>().Spawn(true);
+			ball.GetComponentInChildren<SoccerBallProp>().Start();
 
-			Plugin.rpcCalls.bigBallsClientRpc(ITEM.NetworkObjectId);
+			Plugin.rpcCalls.bigBallsClientRpc(ballProp.NetworkObjectId);
 			await Task.Delay(25000);
-			if ((!ITEM.hasBeenHeld) && (!ITEM.isHeld))
+			if ((!ballProp.hasBeenHeld) && (!ballProp.isHeld))
 			{
-				UnityEngine.Object.Destroy(ladder);
+				UnityEngine.Object.Destroy(ball);
 			}
 
 			else
 			{
-				EntityDestructionManager.destroyOnFail.Add(ladder);
+				EntityDestructionManager.destroyOnFail.Add(ball);
 			}
 
 		}
@@ -1280,7 +1277,6 @@ namespace TelvoNor
 			}
 			else
 			{
-				RoundManager rnd = RoundManager.Instance;
 				VehicleController obj = UnityEngine.Object.FindObjectsOfTypeAll(typeof(VehicleController))[0] as VehicleController;
 
 				GameObject mapObj = UnityEngine.Object.Instantiate(obj.gameObject, pos, rot, new GameObject().transform);
@@ -1317,7 +1313,7 @@ namespace TelvoNor
 		{
 			UnityEngine.Debug.Log("Lethal Chaos: Pong Game lost (get rekt)");
 			// Called when a player loses, dealing 90 damage recorded as Mauling.
-			player.DamagePlayer((int)90, true, true, CauseOfDeath.Mauling, 2, false, default(Vector3));
+			player.DamagePlayer(90, true, true, CauseOfDeath.Mauling, 2, false, default(Vector3));
 
 		}
 
@@ -1344,14 +1340,14 @@ namespace TelvoNor
 			Quaternion randRot = UnityEngine.Random.rotation;
 			if (position == Vector3.zero)
 				return;
-			SandSpiderAI[] spoders = (SandSpiderAI[])UnityEngine.Resources.FindObjectsOfTypeAll<SandSpiderAI>();
-			GameObject spoderbase = spoders[0].gameObject;
+			SandSpiderAI[] spoders = UnityEngine.Resources.FindObjectsOfTypeAll<SandSpiderAI>();
+			GameObject spoderBase = spoders[0].gameObject;
 			GameObject spoder = null;
 			// Only the first call clones a spider. The clone is spawned on the network if it has a
 			// NetworkObject, activated and cached in spoderRef, and every later call reuses that
 			// cached object.
 			if(spoderRef == null) { 
-				spoder = UnityEngine.Object.Instantiate(spoderbase, position, randRot, new GameObject().transform);
+				spoder = UnityEngine.Object.Instantiate(spoderBase, position, randRot, new GameObject().transform);
 				spoderRef = spoder;
 				if(spoder.GetComponentInChildren<NetworkObject>() != null)
 				{
@@ -1364,10 +1360,10 @@ namespace TelvoNor
 				spoder = spoderRef;
 			}
 			spoderRef = spoder;
-			SandSpiderAI SPIDER = spoder.GetComponent<SandSpiderAI>();
+			SandSpiderAI spider = spoder.GetComponent<SandSpiderAI>();
 			// The web runs from the chosen point to an end point at the same height whose x and z
 			// are each offset by a random amount in (-25, 25].
-			SPIDER.SpawnWebTrapClientRpc(position, position + new Vector3((float)(25 - EntropyEngine.rnd.NextDouble() * 50), 0, (float)(25 - EntropyEngine.rnd.NextDouble() * 50)));
+			spider.SpawnWebTrapClientRpc(position, position + new Vector3((float)(25 - EntropyEngine.rnd.NextDouble() * 50), 0, (float)(25 - EntropyEngine.rnd.NextDouble() * 50)));
 
 		}
 		public static void miniMan(GameObject target)
@@ -1459,7 +1455,7 @@ namespace TelvoNor
 
 			if (position == Vector3.zero)
 				return;
-			TestEnemy[] allEnemies = (TestEnemy[])UnityEngine.Resources.FindObjectsOfTypeAll<TestEnemy>();
+			TestEnemy[] allEnemies = UnityEngine.Resources.FindObjectsOfTypeAll<TestEnemy>();
 
 			GameObject obunga = null;
 			try
@@ -1531,7 +1527,6 @@ namespace TelvoNor
 		{
 			if (!meteorsToday)
 			{
-				RoundManager rnd = RoundManager.Instance;
 				GameObject weatherobj = GameObject.Find("TimeAndWeather");
 				TimeOfDay tod = weatherobj.GetComponent<TimeOfDay>();
 				tod.MeteorWeather.SetStartMeteorShower();
@@ -1546,7 +1541,7 @@ namespace TelvoNor
 		{
 			UnityEngine.Debug.Log("Lethal Chaos: Picklefy Textures");
 			Vector3 pos = Vector3.zero;
-			pos = safeRandomizedPositionFlex(target, (float)1.0, (float)5.0, 0);
+			pos = safeRandomizedPositionFlex(target, 1f, 5f, 0);
 
 			//global radius bc ship replacements
 			Plugin.rpcCalls.picklefyClientRpc(pos);
@@ -1562,7 +1557,7 @@ namespace TelvoNor
 			// The new total is the current credits plus 10% plus 5, truncated: 300 → 335, and 7 →
 			// 12.7 → 12. Clients receive the absolute value, computed from the Terminal found
 			// here.
-			Plugin.rpcCalls.setCreditsClientRpc((int)(num + (float)num * .10f + 5));
+			Plugin.rpcCalls.setCreditsClientRpc((int)(num + num * .10f + 5));
 
 
 
@@ -1605,11 +1600,11 @@ namespace TelvoNor
 
             // Draws from every AudioClip loaded in memory and sends only the clip's name, played
             // at the nearest player's position.
-            AudioClip[] thing = (AudioClip[])(UnityEngine.Resources.FindObjectsOfTypeAll<AudioClip>());
-			AudioClip thingy = thing[EntropyEngine.rnd.Next(0, thing.Length)];
-			if (thingy)
+            AudioClip[] clips = UnityEngine.Resources.FindObjectsOfTypeAll<AudioClip>();
+			AudioClip clip = clips[EntropyEngine.rnd.Next(0, clips.Length)];
+			if (clip)
 			{
-				Plugin.rpcCalls.completelyRandomSoundClientRpc(thingy.name, pl.transform.position);
+				Plugin.rpcCalls.completelyRandomSoundClientRpc(clip.name, pl.transform.position);
 			}
 
 
@@ -1695,7 +1690,6 @@ namespace TelvoNor
 		public static void randomToggleWeather()
 		{
 			UnityEngine.Debug.Log("Lethal Chaos: random toggle weather");
-			RoundManager rnd = RoundManager.Instance;
 			GameObject weatherobj = GameObject.Find("TimeAndWeather");
 			TimeOfDay tod = weatherobj.GetComponent<TimeOfDay>();
 
