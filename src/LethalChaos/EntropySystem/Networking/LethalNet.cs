@@ -259,16 +259,11 @@ namespace LethalChaos.EntropySystem.Networking
         {
             try
             {
-                float jf = jumpForce;
-                float ms = movementSpeed;
-                float pr = playerReach;
-                Debug.Log("jf = " + jf);
-                Debug.Log("ms = " + ms);
-                Debug.Log("pr = " + pr);
+                Debug.Log("jf = " + jumpForce);
+                Debug.Log("ms = " + movementSpeed);
+                Debug.Log("pr = " + playerReach);
 
                 GameObject[] players = entropyBlaster.getPlayers();
-
-                float distance = Mathf.Infinity;
 
                 foreach (GameObject pNearby in players)
                 {
@@ -281,12 +276,11 @@ namespace LethalChaos.EntropySystem.Networking
                 GameObject TimeAndWeather = GameObject.Find("TimeAndWeather");
                 GameObject FogHolder = TimeAndWeather.transform.Find("Foggy").gameObject;
                 Debug.Log("fog GO: " + FogHolder.name + " - " + FogHolder.GetType() + " - " + FogHolder.ToString());
-                GameObject Fog = FogHolder;
-                LocalVolumetricFog fog = Fog.GetComponent<LocalVolumetricFog>();
+                LocalVolumetricFog fog = FogHolder.GetComponent<LocalVolumetricFog>();
                 if (fogEnabled)
                 {
                     Debug.Log("FogEnabled");
-                    Fog.SetActive(true);
+                    FogHolder.SetActive(true);
                     String planet = EntropyEngine.getMoonHost().planet;
                     if (!albedoMap.ContainsKey(planet))
                     {
@@ -307,7 +301,7 @@ namespace LethalChaos.EntropySystem.Networking
                     RoundManager round = RoundManager.Instance;
                     if (round.currentLevel.currentWeather != LevelWeatherType.Foggy)
                     {
-                        Fog.SetActive(false);
+                        FogHolder.SetActive(false);
                     }
                     String planet = EntropyEngine.getMoonHost().planet;
                     if (albedoMap.ContainsKey(planet))
@@ -435,7 +429,7 @@ namespace LethalChaos.EntropySystem.Networking
         [ClientRpc]
         public void startPongGameClientRpc(ulong netid)
         {
-            PlayerControllerB local_player = StartOfRound.Instance.localPlayerController;
+            PlayerControllerB localPlayer = StartOfRound.Instance.localPlayerController;
             if (entropyBlaster.playingPong)
             {
                 return;
@@ -446,16 +440,16 @@ namespace LethalChaos.EntropySystem.Networking
                 return;
             }
 
-            if (local_player.NetworkObjectId == netid)
+            if (localPlayer.NetworkObjectId == netid)
             {
                 Debug.Log("Lethal Chaos: Client RPC Pong trigger on " + netid);
                 GameObject go = Plugin.Pong;
                 Debug.Log(go);
-                GameObject _game = Instantiate(go, new Vector3(0, 0, 0), Quaternion.identity);
-                _game.GetComponent<CanvasScaler>().scaleFactor = 20;
-                _game.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
-                _game.transform.Find("Ball").GetComponent<Ball>().game = _game;
-                _game.transform.Find("Ball").GetComponent<Ball>().playerTarget = local_player.GetComponent<PlayerControllerB>();
+                GameObject game = Instantiate(go, new Vector3(0, 0, 0), Quaternion.identity);
+                game.GetComponent<CanvasScaler>().scaleFactor = 20;
+                game.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
+                game.transform.Find("Ball").GetComponent<Ball>().game = game;
+                game.transform.Find("Ball").GetComponent<Ball>().playerTarget = localPlayer.GetComponent<PlayerControllerB>();
                 entropyBlaster.playingPong = true;
             }
             else
@@ -467,13 +461,13 @@ namespace LethalChaos.EntropySystem.Networking
         [ClientRpc]
         public void startAmogusClientRpc(ulong netid)
         {
-            PlayerControllerB local_player = StartOfRound.Instance.localPlayerController;
+            PlayerControllerB localPlayer = StartOfRound.Instance.localPlayerController;
             if (entropyBlaster.playingPong)
             {
                 return;
             }
 
-            mogus(local_player, netid);
+            mogus(localPlayer, netid);
         }
 
         [ClientRpc]
@@ -533,11 +527,11 @@ namespace LethalChaos.EntropySystem.Networking
                 AudioSource.PlayClipAtPoint(Plugin.mogusSound, player.gameObject.transform.position, 1f);
                 GameObject go = Plugin.Amogus;
                 Debug.Log(go);
-                GameObject _game = Instantiate(go, new Vector3(0, 0, 0), Quaternion.identity);
-                _game.GetComponent<CanvasScaler>().scaleFactor = 30;
-                _game.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
+                GameObject game = Instantiate(go, new Vector3(0, 0, 0), Quaternion.identity);
+                game.GetComponent<CanvasScaler>().scaleFactor = 30;
+                game.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
                 await Task.Delay(1500);
-                Destroy(_game);
+                Destroy(game);
             }
             else
             {
@@ -570,10 +564,10 @@ namespace LethalChaos.EntropySystem.Networking
         [ClientRpc]
         public void makeMissileClientRpc(Vector3 pos, UnityEngine.Quaternion rotation)
         {
-            GameObject _bullet = Instantiate(Plugin.missilePrefab, pos, rotation);
-            CompanyMissile missileEXE = _bullet.GetComponent<CompanyMissile>();
-            missileEXE.setMissileSpeed(0.4f);
-            missileEXE.setMissileWarble(1.0f);
+            GameObject missileObject = Instantiate(Plugin.missilePrefab, pos, rotation);
+            CompanyMissile missile = missileObject.GetComponent<CompanyMissile>();
+            missile.setMissileSpeed(0.4f);
+            missile.setMissileWarble(1.0f);
             AudioSource.PlayClipAtPoint(Plugin.blastNoise, pos);
             HUDManager.Instance.ShakeCamera(ScreenShakeType.Small);
         }
@@ -694,12 +688,12 @@ namespace LethalChaos.EntropySystem.Networking
             EnemyAI enemy = enemies[EntropyEngine.rnd.Next(0, enemies.Length)];
             Debug.Log("enemy to convert: " + enemy);
 
-            GrabbableObject bolt_og = getBolt();
-            if (bolt_og == null)
+            GrabbableObject bolt = getBolt();
+            if (bolt == null)
                 return;
-            MeshFilter filter_og = bolt_og.GetComponent<MeshFilter>();
-            Debug.Log("bolt: " + bolt_og);
-            Debug.Log("bolt filter: " + filter_og);
+            MeshFilter boltFilter = bolt.GetComponent<MeshFilter>();
+            Debug.Log("bolt: " + bolt);
+            Debug.Log("bolt filter: " + boltFilter);
 
             Debug.Log("Destroying Mesh Renderer and Filter...");
             Debug.Log("object = " + enemy);
@@ -709,21 +703,21 @@ namespace LethalChaos.EntropySystem.Networking
             for (int i = 0; i < meshFilters.Length; i++)
             {
                 MeshFilter meshFilter = meshFilters[i];
-                Debug.Log(("object filter: " + meshFilter));
+                Debug.Log("object filter: " + meshFilter);
                 if (meshFilter != null)
                 {
-                    meshFilter.mesh = filter_og.mesh;
+                    meshFilter.mesh = boltFilter.mesh;
                 }
             }
 
-            SkinnedMeshRenderer[] skinnedmeshFilters = enemy.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-            for (int i = 0; i < skinnedmeshFilters.Length; i++)
+            SkinnedMeshRenderer[] skinnedMeshRenderers = enemy.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+            for (int i = 0; i < skinnedMeshRenderers.Length; i++)
             {
-                SkinnedMeshRenderer meshFilter = skinnedmeshFilters[i];
-                Debug.Log(("object skin filter: " + meshFilter));
-                if (meshFilter != null)
+                SkinnedMeshRenderer skinnedMeshRenderer = skinnedMeshRenderers[i];
+                Debug.Log("object skin filter: " + skinnedMeshRenderer);
+                if (skinnedMeshRenderer != null)
                 {
-                    meshFilter.sharedMesh = filter_og.mesh;
+                    skinnedMeshRenderer.sharedMesh = boltFilter.mesh;
                 }
             }
         }
@@ -884,15 +878,15 @@ namespace LethalChaos.EntropySystem.Networking
         private static Vector3 GetRandomInsideNode(RoundManager m)
         {
             if (m.insideAINodes == null || m.insideAINodes.Length == 0) return Vector3.zero;
-            int rnd = UnityEngine.Random.Range(0, m.insideAINodes.Length);
-            return m.insideAINodes[rnd].transform.position;
+            int index = UnityEngine.Random.Range(0, m.insideAINodes.Length);
+            return m.insideAINodes[index].transform.position;
         }
 
         private static Vector3 GetRandomOutsideNode(RoundManager m)
         {
             if (m.outsideAINodes == null || m.outsideAINodes.Length == 0) return Vector3.zero;
-            int rnd = UnityEngine.Random.Range(0, m.outsideAINodes.Length);
-            return m.outsideAINodes[rnd].transform.position;
+            int index = UnityEngine.Random.Range(0, m.outsideAINodes.Length);
+            return m.outsideAINodes[index].transform.position;
         }
         #endregion
     }
