@@ -32,10 +32,10 @@ public class Ball : MonoBehaviour {
     void Update() {
         // Both speeds scale by the canvas scale factor over 20, so at factor 20 and ballSpeed 100
         // the ball moves 100 units per second.
-        float scaleFactor = ballSpeed * (scaler.scaleFactor / 20f);
-        float vertSpeedScaleFactor = vertSpeed * (scaler.scaleFactor / 20f);
-        myTransform.Translate(direction * scaleFactor * Time.deltaTime);
-        myTransform.Translate(directionUp * vertSpeedScaleFactor * Time.deltaTime);
+        float scaledSpeed = ballSpeed * (scaler.scaleFactor / 20f);
+        float scaledVertSpeed = vertSpeed * (scaler.scaleFactor / 20f);
+        myTransform.Translate(direction * scaledSpeed * Time.deltaTime);
+        myTransform.Translate(directionUp * scaledVertSpeed * Time.deltaTime);
         if (myTransform.localPosition.x < -10.5) {
             Player2Score++;
             myTransform.localPosition = new Vector3(0f, 0.5f , 0f);

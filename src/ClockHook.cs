@@ -15,15 +15,15 @@ public class ClockHook {
             // outside this block.
             On.TimeOfDay.MoveGlobalTime += (orig, self) => {
                 orig(self);
-                RoundManager r = RoundManager.Instance;
-                GameObject h = new GameObject();
-                h.transform.position = r.insideAINodes[TelvoNor.EntropyEngine.rnd.Next(0, r.insideAINodes.Length)].transform.position;
-                TelvoNor.EntropyEngine.getMoonHost().queueHook("ClockIn", h, true, true);
-                UnityEngine.Object.Destroy(h);
-                GameObject i = new GameObject();
-                i.transform.position = r.outsideAINodes[TelvoNor.EntropyEngine.rnd.Next(0, r.outsideAINodes.Length)].transform.position;
-                TelvoNor.EntropyEngine.getMoonHost().queueHook("ClockOut", i, true, true);
-                UnityEngine.Object.Destroy(i);
+                RoundManager rm = RoundManager.Instance;
+                GameObject insideMarker = new GameObject();
+                insideMarker.transform.position = rm.insideAINodes[TelvoNor.EntropyEngine.rnd.Next(0, rm.insideAINodes.Length)].transform.position;
+                TelvoNor.EntropyEngine.getMoonHost().queueHook("ClockIn", insideMarker, true, true);
+                UnityEngine.Object.Destroy(insideMarker);
+                GameObject outsideMarker = new GameObject();
+                outsideMarker.transform.position = rm.outsideAINodes[TelvoNor.EntropyEngine.rnd.Next(0, rm.outsideAINodes.Length)].transform.position;
+                TelvoNor.EntropyEngine.getMoonHost().queueHook("ClockOut", outsideMarker, true, true);
+                UnityEngine.Object.Destroy(outsideMarker);
             };
         } catch(Exception e) {
             Debug.LogError(e);

@@ -22,11 +22,11 @@ public class NPC : MonoBehaviour
     }
     void Update()
     {
-        float xScaleFactor = scaler.scaleFactor / 20f;
+        float scaleFactor = scaler.scaleFactor / 20f;
         vert = Ball.transform.position.y;
         // The Lerp weight is deltaTime times scaleFactor/20 times skill/10 times 4. At 60 fps,
         // factor 20 and skill 34, the paddle closes about 0.23 of the gap each frame.
-        myTransform.localPosition = new Vector3(8f,Mathf.Lerp(myTransform.localPosition.y, Ball.transform.localPosition.y, Time.deltaTime * xScaleFactor * (skill / 10f) * 4f),0f );
+        myTransform.localPosition = new Vector3(8f,Mathf.Lerp(myTransform.localPosition.y, Ball.transform.localPosition.y, Time.deltaTime * scaleFactor * (skill / 10f) * 4f),0f );
         Vector3 position = new Vector3(myTransform.localPosition.x, myTransform.localPosition.y, myTransform.localPosition.z);
         if (skill < 1) {
             Instantiate(DeadNPC, position, Quaternion.identity);

@@ -16,13 +16,13 @@ public class Player1Middle : MonoBehaviour {
         myTransform.position = parent.transform.position + new Vector3(-8, 0.5f, 0f);
     }
     void Update() {
-        float xScaleFactor = scaler.scaleFactor / 20f;
+        float scaleFactor = scaler.scaleFactor / 20f;
         if (LethalChaos.Plugin.controls.pongUp.IsPressed() || LethalChaos.Plugin.controls.pongUpAlt.IsPressed()) {
-            myTransform.Translate(Vector3.up * playerSpeed * xScaleFactor * Time.deltaTime);
+            myTransform.Translate(Vector3.up * playerSpeed * scaleFactor * Time.deltaTime);
         }
 
         if (LethalChaos.Plugin.controls.pongDown.IsPressed() || LethalChaos.Plugin.controls.pongDownAlt.IsPressed()) {
-            myTransform.Translate(Vector3.down * playerSpeed * xScaleFactor * Time.deltaTime);
+            myTransform.Translate(Vector3.down * playerSpeed * scaleFactor * Time.deltaTime);
         }
         // Past either bound the paddle snaps to a point inside it, not onto it: a height of 7.2
         // jumps to 6 and -8.3 jumps to -6. X and z are kept.

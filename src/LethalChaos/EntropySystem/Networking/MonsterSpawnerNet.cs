@@ -134,8 +134,8 @@ namespace LethalChaos.EntropySystem.Networking
         private static Vector3 GetRandomInsideNode(RoundManager m)
         {
             if (m.insideAINodes == null || m.insideAINodes.Length == 0) return Vector3.zero;
-            int r = UnityEngine.Random.Range(0, m.insideAINodes.Length);
-            return m.insideAINodes[r].transform.position;
+            int idx = UnityEngine.Random.Range(0, m.insideAINodes.Length);
+            return m.insideAINodes[idx].transform.position;
         }
     }
 }

@@ -19,9 +19,9 @@ namespace LethalChaos.EntropySystem.Util
                 orig.Invoke(self);
                 Debug.Log("Lethal Chaos: Destroying Spawned Items (ReviveDeadPlayers)");
                 if (StartOfRound.Instance.allPlayersDead) { 
-                    for (int _ = 0; _ < destroyOnFail.Count; _++)
+                    for (int i = 0; i < destroyOnFail.Count; i++)
                     {
-                        Object.Destroy(destroyOnFail[_]);
+                        Object.Destroy(destroyOnFail[i]);
                     }
                     destroyOnFail.Clear();
                 }
@@ -33,9 +33,9 @@ namespace LethalChaos.EntropySystem.Util
             {
                 orig.Invoke(self, despawnAllItems);
                 Debug.Log("Lethal Chaos: Destroying Spawned Objects (LoadNewLevel)");
-                for (int _ = 0; _ < destroyOnLeave.Count; _++)
+                for (int i = 0; i < destroyOnLeave.Count; i++)
                 {
-                    Object.Destroy(destroyOnLeave[_]);
+                    Object.Destroy(destroyOnLeave[i]);
                 }
                 destroyOnLeave.Clear();
                 Accumulators.resetMults();

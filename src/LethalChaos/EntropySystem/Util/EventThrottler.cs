@@ -50,9 +50,9 @@ namespace LethalChaos.EntropySystem.Util
             if (times > softcap)
             {
                 double roll = EntropyEngine.rnd.NextDouble();
-                double dice = Math.Pow(((double)times - (float)softcap), 1.15f) * softcap;
+                double dice = Math.Pow(times - softcap, 1.15f) * softcap;
 
-                if (roll > (double)softcap/ dice)
+                if (roll > softcap/ dice)
                 {
                     Debug.Log("Softcap throttle triggered: randomroll" + roll + " timesTriggered" + times + " divisor: " + dice + " softcap: " + softcap);
                     return true;
